@@ -34,6 +34,7 @@ class Program
             Application.Run(frm);
             // Logged only after Run returns, i.e. once the main form has closed.
             LogFile.AddEntry(LogFile.ELogFileEntry.AppEnded);
+            SingleInstanceApp.ReleaseSingleInstanceMutex();
         }
     }
 

@@ -117,7 +117,7 @@ namespace NetConnectTest
 				// counted or deleted; other programs' shortcuts in the folder are left alone.
 				var checkExt = true;
 				var checkRes = true;
-				if (Program.IsExecutableAssemblyPath(file.FullName, checkExt: checkExt, checkRes: checkRes))
+				if (Program.IsExecutableAssemblyPath(file.FullName, includeEquivalents: checkExt, resolveShortcuts: checkRes))
 				{
 					infos.Add(file);
 				}
