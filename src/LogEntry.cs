@@ -17,6 +17,14 @@ public class LogEntry
         m_Time = time;
         m_eType = type;
     }
+
+    /// <summary>
+    /// The entry as AddEntry writes it.
+    /// </summary>
+    public override string ToString()
+    {
+        return (m_Date.Date + m_Time.TimeOfDay).ToString(LogFile.DateFormat) + "\t" + Program.LogFile.FormatLogEntryTypeAsStr(m_eType);
+    }
 }
 
 }

@@ -126,11 +126,12 @@ public class LogFile
 
         while (!FileSystem.EOF(FileNumber))
         {
-            // Each line is split on commas and newlines, so entries need three fields for date,
-            // time and event.
-            FileSystem.Input(FileNumber, ref DateStr);
-            FileSystem.Input(FileNumber, ref TimeStr);
-            FileSystem.Input(FileNumber, ref EventStr);
+            // Each line is split at its first space and tab into date, time and event, as AddEntry
+            // writes it.
+            string[] Fields = FileSystem.LineInput(FileNumber).Split(new char[] { ' ', '\t' }, 3);
+            DateStr = Fields[0];
+            TimeStr = Fields[1];
+            EventStr = Fields[2];
 
             if (EventStr == FormatLogEntryTypeAsStr(LogFile.ELogFileEntry.Detect))
             {
@@ -147,6 +148,14 @@ public class LogFile
             else if (EventStr == FormatLogEntryTypeAsStr(LogFile.ELogFileEntry.ServiceStopped))
             {
                 EventType = LogFile.ELogFileEntry.ServiceStopped;
+            }
+            else if (EventStr == FormatLogEntryTypeAsStr(LogFile.ELogFileEntry.AppStarted))
+            {
+                EventType = LogFile.ELogFileEntry.AppStarted;
+            }
+            else if (EventStr == FormatLogEntryTypeAsStr(LogFile.ELogFileEntry.AppEnded))
+            {
+                EventType = LogFile.ELogFileEntry.AppEnded;
             }
 
             Entry = new LogEntry();

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using Microsoft.VisualBasic;
 
 namespace NetConnectTest
 {
@@ -11,6 +12,8 @@ public class MainForm : Form
     private const int TestIntervalMs = 60000;
 
     private LogTextBox m_txtLog;
+    private FlowLayoutPanel m_pnlButtons;
+    private Button m_btnClearLog;
     private Timer m_tmrTest;
     private TestCollection m_Tests = new TestCollection();
     private bool m_blnTestRunning;
@@ -24,6 +27,13 @@ public class MainForm : Form
     protected override void OnLoad(EventArgs e)
     {
         base.OnLoad(e);
+        Collection colEntries = null;
+        Program.LogFile.ReadLogFile(ref colEntries);
+        foreach (LogEntry oEntry in colEntries)
+        {
+            m_txtLog.AppendText(oEntry + Environment.NewLine);
+        }
+
         m_Tests.LoadSites();
         foreach (TestSite oSite in m_Tests.All)
         {
@@ -37,6 +47,12 @@ public class MainForm : Form
     {
         m_tmrTest.Stop();
         base.OnFormClosed(e);
+    }
+
+    private void btnClearLog_Click(object sender, EventArgs e)
+    {
+        Program.LogFile.EraseLogFile();
+        m_txtLog.Clear();
     }
 
     private void StartTestRound()
@@ -102,6 +118,15 @@ public class MainForm : Form
         m_txtLog.ScrollBars = ScrollBars.Vertical;
         m_txtLog.Dock = DockStyle.Fill;
 
+        m_btnClearLog = new Button();
+        m_btnClearLog.Text = "Clear log";
+        m_btnClearLog.Click += btnClearLog_Click;
+
+        m_pnlButtons = new FlowLayoutPanel();
+        m_pnlButtons.AutoSize = true;
+        m_pnlButtons.Dock = DockStyle.Bottom;
+        m_pnlButtons.Controls.Add(m_btnClearLog);
+
         m_tmrTest = new Timer();
         m_tmrTest.Interval = TestIntervalMs;
         m_tmrTest.Tick += delegate { StartTestRound(); };
@@ -109,6 +134,7 @@ public class MainForm : Form
         this.Text = new AssemblyInfoHelper().Title;
         this.ClientSize = new System.Drawing.Size(480, 320);
         this.Controls.Add(m_txtLog);
+        this.Controls.Add(m_pnlButtons);
     }
 }
 

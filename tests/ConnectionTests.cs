@@ -22,12 +22,13 @@ public class ConnectionTests
     public void MainFormLogsADetectedConnection()
     {
         LoadSites("127.0.0.1");
-        Program.LogFile.EraseLogFile();
+        // As Main does before it opens the window.
+        Program.LogFile.AddEntry(LogFile.ELogFileEntry.AppStarted);
         MainForm frm = new MainForm();
         frm.Show();
         TextBox txtLog = frm.Controls.OfType<LogTextBox>().Single();
         DateTime dtEnd = DateTime.Now.AddSeconds(10);
-        while (txtLog.Text.Length == 0 && DateTime.Now < dtEnd)
+        while (txtLog.Text.EndsWith("Application started" + Environment.NewLine) && DateTime.Now < dtEnd)
         {
             Application.DoEvents();
             Thread.Sleep(20);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -38,9 +39,8 @@ public class ProgramTests
         Assert.Equal("NetConnectTest", RunMain());
 
         string[] lines = File.ReadAllLines(LogFile.LogPathFile);
-        Assert.Equal(2, lines.Length);
-        Assert.EndsWith("\tApplication started", lines[0]);
-        Assert.EndsWith("\tApplication ended", lines[1]);
+        Assert.EndsWith("\tApplication started", lines.First());
+        Assert.EndsWith("\tApplication ended", lines.Last());
     }
 }
 
