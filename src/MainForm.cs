@@ -14,6 +14,7 @@ public class MainForm : Form
     private LogTextBox m_txtLog;
     private FlowLayoutPanel m_pnlButtons;
     private Button m_btnClearLog;
+    private CheckBox m_chkStartWithWindows;
     private Timer m_tmrTest;
     private TestCollection m_Tests = new TestCollection();
     private bool m_blnTestRunning;
@@ -53,6 +54,13 @@ public class MainForm : Form
     {
         Program.LogFile.EraseLogFile();
         m_txtLog.Clear();
+    }
+
+    private void chkStartWithWindows_CheckedChanged(object sender, EventArgs e)
+    {
+        Options.StartWithWindows = m_chkStartWithWindows.Checked;
+        StartWithWindows.SetStateFromOptions();
+        Options.Save();
     }
 
     private void StartTestRound()
@@ -122,10 +130,17 @@ public class MainForm : Form
         m_btnClearLog.Text = "Clear log";
         m_btnClearLog.Click += btnClearLog_Click;
 
+        m_chkStartWithWindows = new CheckBox();
+        m_chkStartWithWindows.Text = "Start with Windows";
+        m_chkStartWithWindows.AutoSize = true;
+        m_chkStartWithWindows.Checked = Options.StartWithWindows;
+        m_chkStartWithWindows.CheckedChanged += chkStartWithWindows_CheckedChanged;
+
         m_pnlButtons = new FlowLayoutPanel();
         m_pnlButtons.AutoSize = true;
         m_pnlButtons.Dock = DockStyle.Bottom;
         m_pnlButtons.Controls.Add(m_btnClearLog);
+        m_pnlButtons.Controls.Add(m_chkStartWithWindows);
 
         m_tmrTest = new Timer();
         m_tmrTest.Interval = TestIntervalMs;
