@@ -52,7 +52,7 @@ class Program
 
         if (resolveShortcuts && lowPath.EndsWith(".lnk")) {
             PathUtils.ResolveShortcutInfo info = PathUtils.Resolve(lowPath);
-            realpath = info.TargetPath;
+            realpath = info.TargetPath.ToLower();
         }
         if (includeEquivalents) {
             return PathUtils.IsEquivalent(realpath, lowExePath);

@@ -29,6 +29,7 @@ public class StartWithWindowsTests
         StartWithWindows.Set(true);
         Assert.True(StartWithWindows.Query(false));
         Assert.Equal(Program.ExecutableFullPath, PathUtils.Resolve(sShortcut).TargetPath);
+        Assert.True(Program.IsExecutableAssemblyPath(sShortcut, false, true));
 
         StartWithWindows.Set(false);
         Assert.False(StartWithWindows.Query(false));
