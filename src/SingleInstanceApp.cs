@@ -50,9 +50,7 @@ namespace NetConnectTest
             if (hwnd != IntPtr.Zero)
                 Windows.ForceForeground(hwnd);
 
-            // This returns false even after a matching window was brought forward, so callers
-            // cannot tell from the result whether one was found.
-            return false;
+            return hwnd != IntPtr.Zero;
         }
 
         public static IntPtr GetPreviousInstanceTopLevelWindow(string topLevelWindowCaption)
@@ -104,9 +102,9 @@ namespace NetConnectTest
             {
                 uint pid;
                 WinApi.GetWindowThreadProcessId(hwnd, out pid);
-                Debug.Assert(!pidsToWindowHandles.ContainsKey(pid));
                 // Only the first matching window from each process is kept.
-                pidsToWindowHandles.Add(pid, hwnd);
+                if (!pidsToWindowHandles.ContainsKey(pid))
+                    pidsToWindowHandles.Add(pid, hwnd);
             }
 
             return true;
