@@ -52,8 +52,6 @@ public class LogFile
                 return "Service started";
             case ELogFileEntry.ServiceStopped:
                 return "Service stopped";
-            // ServiceStarted and ServiceStopped have text here but AddEntry writes an empty line
-            // for them.
             default:
                 return "";
         }
@@ -83,6 +81,8 @@ public class LogFile
             {
                 case ELogFileEntry.AppStarted:
                 case ELogFileEntry.AppEnded:
+                case ELogFileEntry.ServiceStarted:
+                case ELogFileEntry.ServiceStopped:
                     sLogEntry = DateTime.Now.ToString(DateFormat) + "\t" + FormatLogEntryTypeAsStr(eEntry);
                     break;
                 case ELogFileEntry.Detect:
@@ -124,48 +124,53 @@ public class LogFile
 
         LogFile.ELogFileEntry EventType = LogFile.ELogFileEntry.Detect;
 
-        while (!FileSystem.EOF(FileNumber))
+        try
         {
-            // Each line is split at its first space and tab into date, time and event, as AddEntry
-            // writes it.
-            string[] Fields = FileSystem.LineInput(FileNumber).Split(new char[] { ' ', '\t' }, 3);
-            DateStr = Fields[0];
-            TimeStr = Fields[1];
-            EventStr = Fields[2];
+            while (!FileSystem.EOF(FileNumber))
+            {
+                // Each line is split at its first space and tab into date, time and event, as AddEntry
+                // writes it.
+                string[] Fields = FileSystem.LineInput(FileNumber).Split(new char[] { ' ', '\t' }, 3);
+                DateStr = Fields[0];
+                TimeStr = Fields[1];
+                EventStr = Fields[2];
 
-            if (EventStr == FormatLogEntryTypeAsStr(LogFile.ELogFileEntry.Detect))
-            {
-                EventType = LogFile.ELogFileEntry.Detect;
-            }
-            else if (EventStr == FormatLogEntryTypeAsStr(LogFile.ELogFileEntry.NonDetect))
-            {
-                EventType = LogFile.ELogFileEntry.NonDetect;
-            }
-            else if (EventStr == FormatLogEntryTypeAsStr(LogFile.ELogFileEntry.ServiceStarted))
-            {
-                EventType = LogFile.ELogFileEntry.ServiceStarted;
-            }
-            else if (EventStr == FormatLogEntryTypeAsStr(LogFile.ELogFileEntry.ServiceStopped))
-            {
-                EventType = LogFile.ELogFileEntry.ServiceStopped;
-            }
-            else if (EventStr == FormatLogEntryTypeAsStr(LogFile.ELogFileEntry.AppStarted))
-            {
-                EventType = LogFile.ELogFileEntry.AppStarted;
-            }
-            else if (EventStr == FormatLogEntryTypeAsStr(LogFile.ELogFileEntry.AppEnded))
-            {
-                EventType = LogFile.ELogFileEntry.AppEnded;
-            }
+                if (EventStr == FormatLogEntryTypeAsStr(LogFile.ELogFileEntry.Detect))
+                {
+                    EventType = LogFile.ELogFileEntry.Detect;
+                }
+                else if (EventStr == FormatLogEntryTypeAsStr(LogFile.ELogFileEntry.NonDetect))
+                {
+                    EventType = LogFile.ELogFileEntry.NonDetect;
+                }
+                else if (EventStr == FormatLogEntryTypeAsStr(LogFile.ELogFileEntry.ServiceStarted))
+                {
+                    EventType = LogFile.ELogFileEntry.ServiceStarted;
+                }
+                else if (EventStr == FormatLogEntryTypeAsStr(LogFile.ELogFileEntry.ServiceStopped))
+                {
+                    EventType = LogFile.ELogFileEntry.ServiceStopped;
+                }
+                else if (EventStr == FormatLogEntryTypeAsStr(LogFile.ELogFileEntry.AppStarted))
+                {
+                    EventType = LogFile.ELogFileEntry.AppStarted;
+                }
+                else if (EventStr == FormatLogEntryTypeAsStr(LogFile.ELogFileEntry.AppEnded))
+                {
+                    EventType = LogFile.ELogFileEntry.AppEnded;
+                }
 
-            Entry = new LogEntry();
-            // Throws if a date or time field does not parse.
-            Entry.Init(Convert.ToDateTime(DateStr), Convert.ToDateTime(TimeStr), EventType);
+                Entry = new LogEntry();
+                // Throws if a date or time field does not parse.
+                Entry.Init(Convert.ToDateTime(DateStr), Convert.ToDateTime(TimeStr), EventType);
 
-            colEntries.Add(Entry, null, null, null);
+                colEntries.Add(Entry, null, null, null);
+            }
         }
-
-        FileSystem.FileClose(FileNumber);
+        finally
+        {
+            FileSystem.FileClose(FileNumber);
+        }
     }
 
 }
