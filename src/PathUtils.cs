@@ -69,6 +69,7 @@ public class PathUtils
                 IntPtr _PIDL;
                 ((NativeMethods.IShellLink)_Link).GetIDList(out _PIDL);
                 mcs.WinApi.SHGetFileInfo(_PIDL, 0, ref _SHFileInfo, _SHFInfoSize, mcs.WinApi.SHGFI_PIDL | mcs.WinApi.SHGFI_DISPLAYNAME);
+                Marshal.FreeCoTaskMem(_PIDL);
                 _Info.DisplayName = _SHFileInfo.szDisplayName;
 
                 _SB = new System.Text.StringBuilder(NativeMethods.MAX_PATH /* MAX_PATH */);
