@@ -65,9 +65,8 @@ public class TestCollection
                 maxPos = sites.Count - 1;
                 minPos = 0;
                 VBMath.Randomize();
-                // Convert.ToInt32 rounds to nearest, so the first and last index are half as
-                // likely as the others; with 5 sites, Rnd 0.9 gives 3.6, which rounds to 4.
-                int randomID = Convert.ToInt32((maxPos - minPos) * VBMath.Rnd() + minPos);
+                // Rnd is below 1 and the cast truncates, so every index is equally likely.
+                int randomID = (int)((maxPos - minPos + 1) * VBMath.Rnd() + minPos);
                 ret = sites[randomID];
                 // Removal is what stops the same host being picked twice before a reset.
                 sites.Remove(ret);
