@@ -30,7 +30,7 @@ public class TestCollection
     {
         get
         {
-            lock ((this.syncRoot))
+            lock (this.syncRoot)
             {
                 List<TestSite> ret = new List<TestSite>();
                 ret.AddRange(sites);
@@ -52,7 +52,7 @@ public class TestCollection
     /// </summary>
     public TestSite GetRandomSite(bool reset = false)
     {
-        lock ((this.syncRoot))
+        lock (this.syncRoot)
         {
             TestSite ret = null;
             if (reset) {
@@ -60,10 +60,8 @@ public class TestCollection
             }
             if (sites.Count > 0)
             {
-                int maxPos = 0;
+                int maxPos = sites.Count - 1;
                 int minPos = 0;
-                maxPos = sites.Count - 1;
-                minPos = 0;
                 VBMath.Randomize();
                 // Rnd is below 1 and the cast truncates, so every index is equally likely.
                 int randomID = (int)((maxPos - minPos + 1) * VBMath.Rnd() + minPos);
@@ -84,7 +82,7 @@ public class TestCollection
     /// </summary>
     public void CreateTestSitesFile()
     {
-        lock ((this.syncRoot))
+        lock (this.syncRoot)
         {
             StreamWriter oWriter = null;
             try
@@ -130,7 +128,7 @@ public class TestCollection
     /// </summary>
     public void LoadSites()
     {
-        lock ((this.syncRoot))
+        lock (this.syncRoot)
         {
             if (!File.Exists(TestSitesFullPath)) {
                 CreateTestSitesFile();
@@ -167,7 +165,7 @@ public class TestCollection
     /// </summary>
     public void Reset()
     {
-        lock ((this.syncRoot))
+        lock (this.syncRoot)
         {
             this.sites.AddRange(this.selectedSites);
             this.selectedSites.Clear();
@@ -182,13 +180,13 @@ public class TestCollection
     {
         get
         {
-            lock ((this.syncRoot))
+            lock (this.syncRoot)
             {
                 if (selectedSites.Count == 0)
                 {
                     return TestResults.Undetermined;
                 }
-                if (selectedSites[(selectedSites.Count - 1)].Result == TestResults.Pass)
+                if (selectedSites[selectedSites.Count - 1].Result == TestResults.Pass)
                 {
                     return TestResults.Pass;
                 }
