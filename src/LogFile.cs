@@ -70,13 +70,13 @@ public class LogFile
     /// </summary>
     public string AddEntry(ELogFileEntry eEntry)
     {
-        StreamWriter LogFile = null;
+        StreamWriter oWriter = null;
         string sLogEntry = "";
 
         try
         {
             // Opens in append mode so each call adds one line; the file is created on first use.
-            LogFile = new StreamWriter(LogPathFile, true);
+            oWriter = new StreamWriter(LogPathFile, true);
             switch (eEntry)
             {
                 case ELogFileEntry.AppStarted:
@@ -92,8 +92,8 @@ public class LogFile
                     sLogEntry = DateTime.Now.ToString(DateFormat) + "\t" + modMain.FormatConnectionStateAsString(modMain.EConnectionState.ConnectionNotDetected);
                     break;
             }
-            LogFile.WriteLine(sLogEntry);
-            LogFile.Close();
+            oWriter.WriteLine(sLogEntry);
+            oWriter.Close();
         }
         catch (Exception ex)
         {
@@ -109,13 +109,10 @@ public class LogFile
     public void ReadLogFile(ref Collection colEntries)
     {
         LogEntry Entry = null;
-        int FileNumber = 0;
-
-        FileNumber = FileSystem.FreeFile();
+        int FileNumber = FileSystem.FreeFile();
         // Throws if the log file does not exist.
         FileSystem.FileOpen(FileNumber, LogPathFile, OpenMode.Input, OpenAccess.Read, OpenShare.LockRead);
 
-        colEntries = null;
         colEntries = new Collection();
 
         string DateStr = "";
