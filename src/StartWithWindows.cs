@@ -29,13 +29,13 @@ namespace NetConnectTest
 		/// <param name="allUsers">Для всех пользователей, а не для текущего.</param>
 		public static void Remove(bool allUsers)
 		{
-			var a = findAllInstancesFromStartMenu(allUsers);
+			var instances = findAllInstancesFromStartMenu(allUsers);
 			
 			var failed = false;
 			// Every file is attempted even after a failure, so one locked shortcut does not keep
 			// the others in place; a single exception is thrown afterwards.
-			foreach (var e in a)
-				try { e.Delete(); }
+			foreach (var instance in instances)
+				try { instance.Delete(); }
 				catch { failed = true; }
 				
 			if (failed)
@@ -115,9 +115,7 @@ namespace NetConnectTest
 			{
 				// Both checks are on, so only files that Program recognises as this executable are
 				// counted or deleted; other programs' shortcuts in the folder are left alone.
-				var checkExt = true;
-				var checkRes = true;
-				if (Program.IsExecutableAssemblyPath(file.FullName, includeEquivalents: checkExt, resolveShortcuts: checkRes))
+				if (Program.IsExecutableAssemblyPath(file.FullName, includeEquivalents: true, resolveShortcuts: true))
 				{
 					infos.Add(file);
 				}
