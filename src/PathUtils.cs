@@ -59,7 +59,7 @@ public class PathUtils
                 NativeMethods.ShellLink _Link = new NativeMethods.ShellLink();
                 ((NativeMethods.IPersistFile)_Link).Load(shortcutFile, NativeMethods.STGM_READ);
 
-                System.Text.StringBuilder _SB = new System.Text.StringBuilder(NativeMethods.MAX_PATH /* MAX_PATH */);
+                System.Text.StringBuilder _SB = new System.Text.StringBuilder(NativeMethods.MAX_PATH);
                 NativeMethods.WIN32_FIND_DATA _Win32FindData = new NativeMethods.WIN32_FIND_DATA();
                 ((NativeMethods.IShellLink)_Link).GetPath(_SB, _SB.Capacity, out _Win32FindData, 0);
                 _Info.TargetPath = _SB.ToString();
@@ -72,7 +72,7 @@ public class PathUtils
                 Marshal.FreeCoTaskMem(_PIDL);
                 _Info.DisplayName = _SHFileInfo.szDisplayName;
 
-                _SB = new System.Text.StringBuilder(NativeMethods.MAX_PATH /* MAX_PATH */);
+                _SB = new System.Text.StringBuilder(NativeMethods.MAX_PATH);
                 ((NativeMethods.IShellLink)_Link).GetDescription(_SB, _SB.Capacity);
                 _Info.Description = _SB.ToString();
 
