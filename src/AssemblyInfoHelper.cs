@@ -34,7 +34,7 @@ internal class AssemblyInfoHelper
       object[] attributes = m_Assembly.GetCustomAttributes(typeof(T), false);
       if (attributes != null && attributes.Length > 0)
       {
-        return (T)(attributes[0]);
+        return (T)attributes[0];
       }
 
       throw new InvalidOperationException();
