@@ -17,21 +17,18 @@ class Program
     {
         // Has to run before any window is created, or Windows Forms throws.
         Application.SetCompatibleTextRenderingDefault(false);
-        MainForm frm;
         // A second copy only brings the running one forward and exits without loading options or
         // logging.
         if (!SingleInstanceApp.AcquireSingleInstanceMutex())
         {
-            string sTitle = new AssemblyInfoHelper().Title;
-            SingleInstanceApp.TryShowPreviousInstance(sTitle);
+            SingleInstanceApp.TryShowPreviousInstance(new AssemblyInfoHelper().Title);
         }
         else
         {
             Options.Load();
             StartWithWindows.Set(Options.StartWithWindows);
             LogFile.AddEntry(LogFile.ELogFileEntry.AppStarted);
-            frm = new MainForm();
-            Application.Run(frm);
+            Application.Run(new MainForm());
             // Logged only after Run returns, i.e. once the main form has closed.
             LogFile.AddEntry(LogFile.ELogFileEntry.AppEnded);
             SingleInstanceApp.ReleaseSingleInstanceMutex();
